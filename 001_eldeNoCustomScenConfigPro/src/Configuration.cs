@@ -47,10 +47,10 @@ namespace _eldeNo_CustomScenConfigPro
         /// </summary>
         public const float SPLITTER_DISTANCE = 0.7f;
 
-        public const string MODULES_PATH = "modules\\";
+        public const string MODULES_PATH = "modules/";
         public const string UPDATER_PATH = "Updater.exe";
 
-        public static string API = "https://www.eldeno.example/api?";
+        public static string API = System.Configuration.ConfigurationManager.AppSettings["API"] ?? "https://www.eldeno.example/api?";
 
         #endregion
 

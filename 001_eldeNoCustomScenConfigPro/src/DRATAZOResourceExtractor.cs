@@ -19,11 +19,11 @@ namespace _eldeNo_CustomScenConfigPro
                 {
                     // The relative "modules" folder resolves against the current working
                     // directory, not the executable's folder.
-                    if(!Directory.Exists("modules\\"))
+                    if(!Directory.Exists("modules/"))
                     {
-                        Directory.CreateDirectory("modules\\");
+                        Directory.CreateDirectory("modules/");
                     }
-                    extract(resourceName, @"modules\Updater.exe", assembly);
+                    extract(resourceName, "modules/Updater.exe", assembly);
                 }              
             }
         }

@@ -46,7 +46,7 @@ namespace _eldeNo_CustomScenConfigPro
 
             // Relative to the working directory, which Program checks holds a scripts folder with
             // at least one XML file. Only the first file found is loaded.
-            xmlPaths = Directory.GetFiles("scripts\\", "*.xml").ToList<String>();
+            xmlPaths = Directory.GetFiles("scripts/", "*.xml").ToList<String>();
 
             styleManager = new MetroStyleManager();
             styleManager.Owner = this;

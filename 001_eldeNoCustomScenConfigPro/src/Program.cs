@@ -23,7 +23,7 @@ namespace _eldeNo_CustomScenConfigPro
             {
                 return;
             }
-            else if(!Directory.Exists("scripts\\") || Directory.GetFiles("scripts\\", "*.xml").Count() < 1)
+            else if(!Directory.Exists("scripts/") || Directory.GetFiles("scripts/", "*.xml").Count() < 1)
             {
                 DRATAZOMessageBox box = new DRATAZOMessageBox("Necessary files could not be found. Program has to be launched within the Scenery main folder!" + Environment.NewLine + "Startup aborted...", "Error");
                 box.ShowDialog();

@@ -4,13 +4,13 @@ namespace _eldeNo___Updater_v2
 {
     internal static class Configuration
     {
-        public const string TEMP_FOLDER = "..\\scripts\\temp";
+        public const string TEMP_FOLDER = "../scripts/temp";
         public static Developer Developer;
         public static Developer DRATAZO;
         public static Developer Brabetia;
         public static Developer Other;
         public static string CONFIGURATOR_FILENAME = "";
-        public static string CONFIGURATOR_PATH = "..\\";
+        public static string CONFIGURATOR_PATH = "../";
 
         public static bool InternetConnection { get; set; }
 

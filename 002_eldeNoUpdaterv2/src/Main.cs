@@ -118,7 +118,7 @@ namespace _eldeNo___Updater_v2
                 try
                 {
                     ProcessStartInfo info = new ProcessStartInfo();
-                    info.FileName = Configuration.CONFIGURATOR_FILENAME;
+                    info.FileName = Path.GetFullPath(Path.Combine(Configuration.CONFIGURATOR_PATH, Configuration.CONFIGURATOR_FILENAME));
                     if(!error)
                     {
                         info.Arguments = "Updated "+Configuration.Developer.Name;
