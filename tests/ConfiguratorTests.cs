@@ -82,8 +82,7 @@ namespace Tests
                 Conf.Main main = scratch.openMain();
 
                 Assert.Equal(MetroThemeStyle.Light, main.Theme);
-                Assert.Equal(System.Drawing.Color.White, main.BackColor);
-                Assert.Equal(System.Drawing.Color.Black, option<CheckBox>(sceneryOf(main), "Parked cars").ForeColor);
+                Assert.Equal(System.Drawing.Color.Black, main.heading.ForeColor);
             }
         }
 
