@@ -101,6 +101,7 @@ namespace Tests
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.Copy("/bin/sleep", path);
             process = Process.Start(new ProcessStartInfo(path, "60") { UseShellExecute = false });
+            User.waitFor(() => Process.GetProcessesByName(name).Length > 0);
         }
 
         public void Dispose()

@@ -16,12 +16,10 @@ namespace _eldeNo_CustomScenConfigPro
         public DRATAZOTabPage()
         {
             panelLeft = new FlowLayoutPanel();
-            panelLeft.BackColor = System.Drawing.Color.Transparent;
             panelLeft.Dock = DockStyle.Fill;
             panelLeft.AutoScroll = true;
 
             panelRight = new FlowLayoutPanel();
-            panelRight.BackColor = System.Drawing.Color.Transparent;
             panelRight.FlowDirection = FlowDirection.TopDown;
             panelRight.WrapContents = false;
             panelRight.Dock = DockStyle.Right;
