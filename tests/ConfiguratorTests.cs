@@ -368,22 +368,9 @@ namespace Tests
                 });
 
                 Assert.Equal("Updater", AssemblyName.GetAssemblyName("modules/Updater.exe").Name);
-                string started = null;
-                waitFor(() => (started = Directory.GetDirectories("/proc").Select(commandLine).FirstOrDefault(c => c.Contains("Updater.exe http://127.0.0.1:1/update.zip"))) != null);
-                Assert.Contains(Path.GetFullPath("modules/Updater.exe") + " http://127.0.0.1:1/update.zip 4321 Other 001_eldeNoCustomScenConfigPro.exe", started);
-                Process.GetProcessById(int.Parse(started.Split(':')[0])).Kill();
-            }
-        }
-
-        private static string commandLine(string process)
-        {
-            try
-            {
-                return Path.GetFileName(process) + ":" + File.ReadAllText(process + "/cmdline").Replace('\0', ' ');
-            }
-            catch (Exception)
-            {
-                return "";
+                string updater = started(Path.GetFullPath("modules/Updater.exe"));
+                Assert.EndsWith("Updater.exe http://127.0.0.1:1/update.zip 4321 Other 001_eldeNoCustomScenConfigPro.exe ", updater);
+                kill(updater);
             }
         }
     }

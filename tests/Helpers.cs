@@ -180,14 +180,14 @@ namespace Tests
             context.Response.Close();
         }
 
-        public static byte[] zip(string entryName, string content)
+        public static byte[] zip(string entryName, byte[] content)
         {
             using (MemoryStream stream = new MemoryStream())
             {
                 using (ZipArchive archive = new ZipArchive(stream, ZipArchiveMode.Create, true))
-                using (StreamWriter writer = new StreamWriter(archive.CreateEntry(entryName).Open()))
+                using (Stream entry = archive.CreateEntry(entryName).Open())
                 {
-                    writer.Write(content);
+                    entry.Write(content, 0, content.Length);
                 }
                 return stream.ToArray();
             }
@@ -233,6 +233,33 @@ namespace Tests
                 Thread.Sleep(20);
             }
             Assert.True(condition());
+        }
+
+        /// <summary>
+        /// Waits for a process whose command line holds the text, and gives "pid:command line".
+        /// </summary>
+        public static string started(string commandLine)
+        {
+            string found = null;
+            waitFor(() => (found = Directory.GetDirectories("/proc").Select(readCommandLine).FirstOrDefault(c => c.Contains(commandLine))) != null);
+            return found;
+        }
+
+        public static void kill(string started)
+        {
+            Process.GetProcessById(int.Parse(started.Split(':')[0])).Kill();
+        }
+
+        private static string readCommandLine(string process)
+        {
+            try
+            {
+                return Path.GetFileName(process) + ":" + File.ReadAllText(process + "/cmdline").Replace('\0', ' ');
+            }
+            catch (Exception)
+            {
+                return "";
+            }
         }
 
         /// <summary>

@@ -12,26 +12,35 @@ namespace Tests
 {
     public class UpdaterTests
     {
+        private static readonly byte[] updater = File.ReadAllBytes(typeof(Upd.Main).Assembly.Location);
+
         /// <summary>
-        /// A scenery folder holding the old configurator, with the updater started from modules/.
+        /// A scenery folder with the updater's working directory, modules/, made current. The old
+        /// configurator there is a copy of the updater, so that its start can be seen.
         /// </summary>
         private static Scratch sceneryWithUpdater()
         {
             Scratch scratch = new Scratch(false);
-            File.WriteAllText("Conf.exe", "old configurator");
-            Directory.CreateDirectory("modules");
-            Environment.CurrentDirectory = Path.Combine(scratch.Folder, "modules");
+            Directory.CreateDirectory("scenery/modules");
+            File.WriteAllBytes("scenery/Conf.exe", updater);
+            Environment.CurrentDirectory = Path.Combine(scratch.Folder, "scenery/modules");
             return scratch;
         }
 
-        private static Process startUpdater(string proxy, string url)
+        /// <summary>
+        /// Updater.exe alone in modules/, started as the configurator starts it.
+        /// </summary>
+        private static void runUpdater(string proxy, string url)
         {
-            File.Copy(typeof(Upd.Main).Assembly.Location, "Updater.exe");
+            File.WriteAllBytes("Updater.exe", updater);
             ProcessStartInfo info = new ProcessStartInfo("mono", "Updater.exe " + url + " 5 Other Conf.exe");
             info.UseShellExecute = false;
             info.EnvironmentVariables["http_proxy"] = proxy;
             info.EnvironmentVariables["no_proxy"] = "127.0.0.1";
-            return Process.Start(info);
+            using (Process process = Process.Start(info))
+            {
+                Assert.True(process.WaitForExit(60000));
+            }
         }
 
         private static Upd.DRATAZOErrorPanel errorPanelOf(Upd.Main main)
@@ -52,28 +61,35 @@ namespace Tests
         }
 
         [Fact]
-        public void aloneInModulesItDownloadsThePackageAndWritesItsFirstEntryOverTheConfigurator()
+        public void aloneInModulesItInstallsThePackagesFirstEntryOverTheConfiguratorAndStartsItAgain()
         {
             using (Scratch scratch = sceneryWithUpdater())
-            using (UpdateServer server = new UpdateServer(5, UpdateServer.zip("Conf.exe", "new configurator")))
-            using (Process updater = startUpdater(server.Address, server.Address + "update.zip"))
             {
-                Assert.True(updater.WaitForExit(60000));
-                Assert.True(server.saw("GET http://www.google.com"));
-                Assert.Equal("new configurator", File.ReadAllText("../Conf.exe"));
+                byte[] update = updater.Concat(new byte[] { 1, 2, 3 }).ToArray();
+                using (UpdateServer server = new UpdateServer(5, UpdateServer.zip("Conf.exe", update)))
+                {
+                    runUpdater(server.Address, server.Address + "update.zip");
+                    Assert.True(server.saw("GET http://www.google.com"));
+                }
+                Assert.Equal(update, File.ReadAllBytes("../Conf.exe"));
+                string configurator = started(Path.GetFullPath("../Conf.exe"));
+                kill(configurator);
+                Assert.EndsWith("Conf.exe Updated Scenery Configurator Pro ", configurator);
             }
         }
 
         [Fact]
-        public void withoutAConnectionItCountsDownWithoutDownloading()
+        public void withoutAConnectionItStartsTheConfiguratorAgainWithoutDownloading()
         {
             using (Scratch scratch = sceneryWithUpdater())
-            using (UpdateServer server = new UpdateServer(5, UpdateServer.zip("Conf.exe", "new configurator")))
-            using (Process updater = startUpdater("http://127.0.0.1:1", server.Address + "update.zip"))
+            using (UpdateServer server = new UpdateServer(5, UpdateServer.zip("Conf.exe", new byte[] { 1, 2, 3 })))
             {
-                Assert.True(updater.WaitForExit(60000));
+                runUpdater("http://127.0.0.1:1", server.Address + "update.zip");
                 Assert.False(server.saw("update.zip"));
-                Assert.Equal("old configurator", File.ReadAllText("../Conf.exe"));
+                Assert.Equal(updater, File.ReadAllBytes("../Conf.exe"));
+                string configurator = started(Path.GetFullPath("../Conf.exe"));
+                kill(configurator);
+                Assert.EndsWith("Conf.exe ", configurator);
             }
         }
 
@@ -96,7 +112,7 @@ namespace Tests
                     typeof(Upd.Main).GetMethod("run", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, null);
 
                     waitFor(() => errorPanelOf(main).label.Text == banner);
-                    Assert.Equal("old configurator", File.ReadAllText("../Conf.exe"));
+                    Assert.Equal(updater, File.ReadAllBytes("../Conf.exe"));
                     // Not a zip: the download succeeds and the install fails.
                     server.Package = new byte[] { 1, 2, 3 };
                 }
