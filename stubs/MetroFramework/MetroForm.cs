@@ -10,7 +10,7 @@ namespace MetroFramework.Forms
     /// A form painted in its theme, with its Text drawn as the title in the top padding and an
     /// optional one-pixel border in its style colour.
     /// </summary>
-    public class MetroForm : Form, IMetroThemed
+    public class MetroForm : Form
     {
         private MetroThemeStyle theme;
         private MetroColorStyle style;
