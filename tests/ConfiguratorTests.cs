@@ -173,6 +173,8 @@ namespace Tests
         {
             using (Scratch scratch = new Scratch())
             {
+                // A second Winter entry: still one Winter button, which copies both.
+                scratch.editXml("</Seasons>", "<Winter><folder source=\"texture/Winter\" destination=\"images\"/></Winter></Seasons>");
                 Conf.Main main = scratch.openMain();
                 RadioButton winter = option<RadioButton>(sceneryOf(main), "Winter");
 
@@ -180,6 +182,7 @@ namespace Tests
                 Assert.False(winter.Enabled);
                 waitFor(() => winter.Enabled);
                 Assert.Equal("winter ground", File.ReadAllText("texture/ground.txt").Trim());
+                Assert.Equal("winter ground", File.ReadAllText("images/ground.txt").Trim());
 
                 main.Close();
                 Assert.Contains("current=\"Winter\"", File.ReadAllText("scripts/scenery.xml"));

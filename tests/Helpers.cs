@@ -113,28 +113,56 @@ namespace Tests
 
     /// <summary>
     /// Plays the update server on 127.0.0.1: the proxy that the connection check goes through, the
-    /// AppUpdate API and the package at update.zip (404 while Package is null).
+    /// AppUpdate API and the package at update.zip (404 while Package is null), the package also
+    /// over https at SecureAddress, with a certificate that Mono trusts with XDG_CONFIG_HOME=Trust.
     /// </summary>
     class UpdateServer : IDisposable
     {
         private readonly HttpListener listener = new HttpListener();
         private readonly List<string> requests = new List<string>();
         public readonly string Address;
+        public readonly string SecureAddress;
+        public readonly string Trust = Path.Combine(Path.GetTempPath(), "eldeNo-" + Guid.NewGuid().ToString("N"));
         public int Version;
         public byte[] Package;
 
         public UpdateServer(int version, byte[] package)
         {
+            int port = freePort();
+            int securePort = freePort();
+            Address = "http://127.0.0.1:" + port + "/";
+            SecureAddress = "https://127.0.0.1:" + securePort + "/";
+            Version = version;
+            Package = package;
+            // Mono's HttpListener takes its certificate from .mono/httplistener/<port>.cer and .pvk.
+            Directory.CreateDirectory(Path.Combine(Trust, ".mono/httplistener"));
+            ProcessStartInfo info = new ProcessStartInfo("sh", "-c \"exec >/dev/null 2>&1; openssl req -x509 -newkey rsa:2048 -nodes -keyout key.pem -out cert.pem -days 1 -subj /CN=127.0.0.1 -addext subjectAltName=IP:127.0.0.1"
+                + " && openssl rsa -in key.pem -outform PVK -pvk-none -out .mono/httplistener/" + securePort + ".pvk"
+                + " && openssl x509 -in cert.pem -outform DER -out .mono/httplistener/" + securePort + ".cer && cert-sync --user cert.pem\"");
+            info.UseShellExecute = false;
+            info.WorkingDirectory = Trust;
+            info.EnvironmentVariables["XDG_CONFIG_HOME"] = Trust;
+            using (Process process = Process.Start(info))
+            {
+                process.WaitForExit();
+                Assert.Equal(0, process.ExitCode);
+            }
+            listener.Prefixes.Add("http://*:" + port + "/");
+            listener.Prefixes.Add("https://*:" + securePort + "/");
+            string config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Trust);
+            listener.Start();
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+            listener.BeginGetContext(answer, null);
+        }
+
+        private static int freePort()
+        {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            Address = "http://127.0.0.1:" + port + "/";
-            Version = version;
-            Package = package;
-            listener.Prefixes.Add("http://*:" + port + "/");
-            listener.Start();
-            listener.BeginGetContext(answer, null);
+            return port;
         }
 
         public bool saw(string request)

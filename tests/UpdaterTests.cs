@@ -28,18 +28,25 @@ namespace Tests
         }
 
         /// <summary>
-        /// Updater.exe alone in modules/, started as the configurator starts it.
+        /// Updater.exe alone in modules/, started as the configurator starts it; tells whether it
+        /// ended within the seconds (else it is killed).
         /// </summary>
-        private static void runUpdater(string proxy, string url)
+        private static bool runUpdater(string proxy, string url, UpdateServer server, int seconds = 60)
         {
             File.WriteAllBytes("Updater.exe", updater);
             ProcessStartInfo info = new ProcessStartInfo("mono", "Updater.exe " + url + " 5 Other Conf.exe");
             info.UseShellExecute = false;
             info.EnvironmentVariables["http_proxy"] = proxy;
             info.EnvironmentVariables["no_proxy"] = "127.0.0.1";
+            info.EnvironmentVariables["XDG_CONFIG_HOME"] = server.Trust;
             using (Process process = Process.Start(info))
             {
-                Assert.True(process.WaitForExit(60000));
+                bool ended = process.WaitForExit(seconds * 1000);
+                if (!ended)
+                {
+                    process.Kill();
+                }
+                return ended;
             }
         }
 
@@ -58,6 +65,14 @@ namespace Tests
 
                 Assert.Equal("This application can only be launched by the software.", errorPanelOf(main).label.Text);
             }
+            // Nor is a package offered over plain http taken.
+            using (Scratch scratch = sceneryWithUpdater())
+            using (UpdateServer server = new UpdateServer(5, UpdateServer.zip("Conf.exe", new byte[] { 1, 2, 3 })))
+            {
+                Assert.False(runUpdater(server.Address, server.Address + "update.zip", server, 8));
+                Assert.False(server.saw("GET"));
+                Assert.Equal(updater, File.ReadAllBytes("../Conf.exe"));
+            }
         }
 
         [Fact]
@@ -68,7 +83,7 @@ namespace Tests
                 byte[] update = updater.Concat(new byte[] { 1, 2, 3 }).ToArray();
                 using (UpdateServer server = new UpdateServer(5, UpdateServer.zip("Conf.exe", update)))
                 {
-                    runUpdater(server.Address, server.Address + "update.zip");
+                    Assert.True(runUpdater(server.Address, server.SecureAddress + "update.zip", server));
                     Assert.True(server.saw("GET http://www.google.com"));
                 }
                 Assert.Equal(update, File.ReadAllBytes("../Conf.exe"));
@@ -84,7 +99,7 @@ namespace Tests
             using (Scratch scratch = sceneryWithUpdater())
             using (UpdateServer server = new UpdateServer(5, UpdateServer.zip("Conf.exe", new byte[] { 1, 2, 3 })))
             {
-                runUpdater("http://127.0.0.1:1", server.Address + "update.zip");
+                Assert.True(runUpdater("http://127.0.0.1:1", server.SecureAddress + "update.zip", server));
                 Assert.False(server.saw("update.zip"));
                 Assert.Equal(updater, File.ReadAllBytes("../Conf.exe"));
                 string configurator = started(Path.GetFullPath("../Conf.exe"));

@@ -111,6 +111,7 @@ namespace _eldeNo_CustomScenConfigPro
             box.panel.Controls.Add(k);
             box.Height += m * (v.Height + v.Margin.Vertical);
             box.ShowDialog();
+            box.Dispose();
         }
     }
 }

@@ -21,13 +21,12 @@ namespace _eldeNo_CustomScenConfigPro
             List<Season> scenerySeasons = scenery.getSeasons();
             List<SeasonConfig> configSeasons = new List<SeasonConfig>();
 
-            // A config is added once for each scenery season with the same tag, so duplicate tags
-            // produce duplicate buttons.
+            // A config is added once, however many scenery seasons share its tag.
             foreach (SeasonConfig config in Configuration.Seasons)
             {
                 foreach(Season season in scenerySeasons)
                 {
-                    if(season.getName() == config.TagName)
+                    if(season.getName() == config.TagName && !configSeasons.Contains(config))
                     {
                         configSeasons.Add(config);
                     }
@@ -66,9 +65,7 @@ namespace _eldeNo_CustomScenConfigPro
         {
             foreach (DRATAZOSeason dratazoSeason in seasons)
             {
-                // Compares the tag with defaultSeason.Name, so this matches only where a config's
-                // Name equals its TagName.
-                if (dratazoSeason.getName().Equals(defaultSeason.Name))
+                if (dratazoSeason.getName().Equals(defaultSeason.TagName))
                 {
                     dratazoSeason.applySeason();
                     dratazoSeason.Checked = true;

@@ -56,7 +56,7 @@ namespace _eldeNo___Updater_v2
             {
                 if(arg.Length > 8)
                 {
-                    if(arg.Substring(0, 7) == "http://" || arg.Substring(0, 8) == "https://")
+                    if(arg.Substring(0, 8) == "https://")
                     {
                         sourceFile = arg;
                         continue;
@@ -148,13 +148,13 @@ namespace _eldeNo___Updater_v2
         {
             double bytesIn = double.Parse(e.BytesReceived.ToString());
             double totalBytes = double.Parse(e.TotalBytesToReceive.ToString());
-            double percentage = bytesIn / totalBytes * 100;
+            double percentage = totalBytes > 0 ? bytesIn / totalBytes * 100 : 0;
 
             this.Invoke((MethodInvoker)delegate {
                 try
                 {
                     progressBar.Value = int.Parse(Math.Truncate(percentage).ToString());
-                    progressLabel.Text = "Progress: " + Convert.ToInt32(percentage) + "% | Downloaded: " + Convert.ToInt64(bytesIn / 1024.0 / 1024.0) + "MB of " + Convert.ToInt32(totalBytes/1024.0/1024.0) + "MB" + " | Speed: " + Convert.ToInt64((bytesIn / 1024.0) / Math.Max(0, watch.Elapsed.TotalSeconds)) + " kb/s";
+                    progressLabel.Text = "Progress: " + Convert.ToInt32(percentage) + "% | Downloaded: " + Convert.ToInt64(bytesIn / 1024.0 / 1024.0) + "MB of " + Convert.ToInt32(totalBytes/1024.0/1024.0) + "MB" + " | Speed: " + Convert.ToInt64((bytesIn / 1024.0) / Math.Max(0.001, watch.Elapsed.TotalSeconds)) + " kb/s";
                 }catch { }
               });
         }
