@@ -10,8 +10,8 @@ namespace _eldeNo_CustomScenConfigPro
     {
         public DRATAZODescription()
         {
-            Width = 260;
-            Height = 100;
+            Width = Configuration.TABPAGE_RIGHT_WIDTH;
+            Height = Configuration.DESCRIPTION_BOX_HEIGHT;
             Multiline = true;
             // Disabled rather than read-only, so the text cannot be focused or selected.
             Enabled = false;        

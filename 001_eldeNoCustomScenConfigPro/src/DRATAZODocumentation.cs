@@ -16,7 +16,7 @@ namespace _eldeNo_CustomScenConfigPro
 
         public DRATAZODocumentation(string path, DRATAZODescription descriptionBox, DRATAZOErrorPanel errorPanel)
         {
-            Width = 260;
+            Width = Configuration.TABPAGE_RIGHT_WIDTH;
             Text = "Open the Documentation";
             description = "Click to open the documentation which probably holds the answers to your questions!";
             this.path = path;

@@ -5,8 +5,8 @@ using System.Windows.Forms;
 namespace _eldeNo_CustomScenConfigPro
 {
     /// <summary>
-    /// The icon row at the top right of the form. It starts 260 pixels wide, the same as
-    /// TABPAGE_RIGHT_WIDTH.
+    /// The icon row at the top right of the form. It starts as wide as the tab page's right
+    /// column.
     /// </summary>
     class DRATAZOMenu : FlowLayoutPanel
     {
@@ -17,7 +17,7 @@ namespace _eldeNo_CustomScenConfigPro
 
         public DRATAZOMenu(DRATAZOErrorPanel errorPanel, string scenery, string facebook, string website)
         {
-            this.Width = 260;
+            this.Width = Configuration.TABPAGE_RIGHT_WIDTH;
             this.Height = 36;
 
             this.errorPanel = errorPanel;

@@ -11,7 +11,7 @@ namespace _eldeNo_CustomScenConfigPro
         public DRATAZOPictureBox()
         {
             SizeMode = PictureBoxSizeMode.CenterImage;
-            Width = 260;
+            Width = Configuration.TABPAGE_RIGHT_WIDTH;
             Height = 146;
             BorderStyle = BorderStyle.FixedSingle;
             BackColor = Color.Transparent;

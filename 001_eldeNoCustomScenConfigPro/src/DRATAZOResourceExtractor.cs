@@ -15,15 +15,15 @@ namespace _eldeNo_CustomScenConfigPro
             foreach (string resourceName in assembly.GetManifestResourceNames())
             {
                 // Resource names carry a namespace prefix, so EndsWith matches the file name part.
-                if(resourceName.EndsWith("Updater.exe"))
+                if(resourceName.EndsWith(Configuration.UPDATER_PATH))
                 {
                     // The relative "modules" folder resolves against the current working
                     // directory, not the executable's folder.
-                    if(!Directory.Exists("modules/"))
+                    if(!Directory.Exists(Configuration.MODULES_PATH))
                     {
-                        Directory.CreateDirectory("modules/");
+                        Directory.CreateDirectory(Configuration.MODULES_PATH);
                     }
-                    extract(resourceName, "modules/Updater.exe", assembly);
+                    extract(resourceName, Configuration.MODULES_PATH + Configuration.UPDATER_PATH, assembly);
                 }              
             }
         }
@@ -41,14 +41,14 @@ namespace _eldeNo_CustomScenConfigPro
             FileStream stream = fileInfo.OpenWrite();
             
             Stream resourceStream = assembly.GetManifestResourceStream(resourceName);
-            byte[] tBuffer = new byte[4096];
+            byte[] buffer = new byte[4096];
 
             int n;
             // Copies in 4096-byte chunks until Read returns 0; the streams are not closed if an
             // exception occurs before this point.
-            while ((n = resourceStream.Read(tBuffer, 0, 4096)) > 0)
+            while ((n = resourceStream.Read(buffer, 0, buffer.Length)) > 0)
             {
-                stream.Write(tBuffer, 0, n);
+                stream.Write(buffer, 0, n);
             }
 
             stream.Close();
