@@ -124,9 +124,9 @@ namespace _eldeNo_CustomScenConfigPro
         /// </summary>
         public static void saveSceneryConfigs(List<Scenery> sceneries)
         {
-            foreach (Scenery xml in sceneries)
+            foreach (Scenery scenery in sceneries)
             {
-                XDocument XmlSceneryDoc = XDocument.Load(xml.XmlSceneryDocPath);
+                XDocument XmlSceneryDoc = XDocument.Load(scenery.XmlSceneryDocPath);
                 XElement SeasonTag = XmlSceneryDoc.Descendants("Seasons").FirstOrDefault() != null ? XmlSceneryDoc.Descendants("Seasons").First() : null;
                 if (SeasonTag != null)
                 {
@@ -138,7 +138,7 @@ namespace _eldeNo_CustomScenConfigPro
                 // message. A load failure is not guarded.
                 try
                 {
-                    XmlSceneryDoc.Save(xml.XmlSceneryDocPath);
+                    XmlSceneryDoc.Save(scenery.XmlSceneryDocPath);
                 }
                 catch { }
 

@@ -100,16 +100,16 @@ namespace _eldeNo_CustomScenConfigPro
             // The box is made taller by two rows' height plus margins, on top of what
             // setAboutLayout sets. For example, if a row is 30 high with margin 3 above and below,
             // that adds 2 * 36 = 72 pixels.
-            int m = 2;
-            DRATAZOMenuItemLabel v = new DRATAZOMenuItemLabel(_eldeNo_CustomScenConfigPro.Properties.Resources.arrow, "eldeNo - Scenery Configurator Pro v" + this.ProductVersion);
-            box.panel.Controls.Add(v);
-            DRATAZOMenuItemLabel h = new DRATAZOMenuItemLabel(_eldeNo_CustomScenConfigPro.Properties.Resources.arrow, "Licensed to " + this.scenery);
-            box.panel.Controls.Add(h);
-            DRATAZOMenuItemLabel i = new DRATAZOMenuItemLabel(_eldeNo_CustomScenConfigPro.Properties.Resources.arrow, "Icons from flaticon.com");
-            box.panel.Controls.Add(i);
-            DRATAZOMenuItemLabel k = new DRATAZOMenuItemLabel(_eldeNo_CustomScenConfigPro.Properties.Resources.arrow, "© 2017 eldeNo Scenery Design");
-            box.panel.Controls.Add(k);
-            box.Height += m * (v.Height + v.Margin.Vertical);
+            int extraRows = 2;
+            DRATAZOMenuItemLabel versionRow = new DRATAZOMenuItemLabel(_eldeNo_CustomScenConfigPro.Properties.Resources.arrow, "eldeNo - Scenery Configurator Pro v" + this.ProductVersion);
+            box.panel.Controls.Add(versionRow);
+            DRATAZOMenuItemLabel licenceRow = new DRATAZOMenuItemLabel(_eldeNo_CustomScenConfigPro.Properties.Resources.arrow, "Licensed to " + this.scenery);
+            box.panel.Controls.Add(licenceRow);
+            DRATAZOMenuItemLabel iconsRow = new DRATAZOMenuItemLabel(_eldeNo_CustomScenConfigPro.Properties.Resources.arrow, "Icons from flaticon.com");
+            box.panel.Controls.Add(iconsRow);
+            DRATAZOMenuItemLabel copyrightRow = new DRATAZOMenuItemLabel(_eldeNo_CustomScenConfigPro.Properties.Resources.arrow, "© 2017 eldeNo Scenery Design");
+            box.panel.Controls.Add(copyrightRow);
+            box.Height += extraRows * (versionRow.Height + versionRow.Margin.Vertical);
             box.ShowDialog();
             box.Dispose();
         }

@@ -81,12 +81,12 @@ namespace _eldeNo_CustomScenConfigPro
                 website = (WB_Tag != null && WB_Tag.Attribute("href") != null ? WB_Tag.Attribute("href").Value : null);
 
                 XElement THEME_Tag = XmlSceneryDoc.Descendants("theme").FirstOrDefault();
-                string THEME = THEME_Tag != null && THEME_Tag.Attribute("style") != null ? THEME_Tag.Attribute("style").Value : null;
+                string themeStyle = THEME_Tag != null && THEME_Tag.Attribute("style") != null ? THEME_Tag.Attribute("style").Value : null;
 
                 // This must run before heading, addMenu and styleManager.Theme below, because they
                 // all read Configuration.THEME. The Scenery tab itself is built above, while THEME
                 // is still Dark.
-                if (THEME == "Light")
+                if (themeStyle == "Light")
                 {
                     Configuration.THEME = MetroFramework.MetroThemeStyle.Light;
                 }
