@@ -127,7 +127,7 @@ namespace _eldeNo_CustomScenConfigPro
             foreach (Scenery scenery in sceneries)
             {
                 XDocument XmlSceneryDoc = XDocument.Load(scenery.XmlSceneryDocPath);
-                XElement SeasonTag = XmlSceneryDoc.Descendants("Seasons").FirstOrDefault() != null ? XmlSceneryDoc.Descendants("Seasons").First() : null;
+                XElement SeasonTag = XmlSceneryDoc.Descendants("Seasons").FirstOrDefault();
                 if (SeasonTag != null)
                 {
                     // Throws if a Seasons element has no "current" attribute, and that exception

@@ -40,7 +40,6 @@ namespace _eldeNo_CustomScenConfigPro
             // sourceFiles stays null for an invalid season, so callers must check isValid first.
             if(valid)
             {
-                sourceFiles = new List<string>();
                 sourceFiles = Directory.GetFiles(source).ToList();
             }          
         }

@@ -20,7 +20,7 @@ namespace _eldeNo_CustomScenConfigPro
             onpath = file.Attribute("onpath").Value;
             offpath = file.Attribute("offpath").Value;
             ConditionalId = (file.Attribute("conditional") != null ? file.Attribute("conditional").Value : "");
-            IsConditional = (ConditionalId != "" ? true : false);
+            IsConditional = ConditionalId != "";
         }
 
         public void activateFile()

@@ -46,7 +46,7 @@ namespace _eldeNo_CustomScenConfigPro
 
             // Relative to the working directory, which Program checks holds a scripts folder with
             // at least one XML file. Only the first file found is loaded.
-            xmlPaths = Directory.GetFiles("scripts/", "*.xml").ToList<String>();
+            xmlPaths = Directory.GetFiles("scripts/", "*.xml").ToList();
 
             styleManager = new MetroStyleManager();
             styleManager.Owner = this;
@@ -128,7 +128,7 @@ namespace _eldeNo_CustomScenConfigPro
                 this.Padding = new Padding(1, 75, 1, 1);
             }
 
-        styleManager.Theme = Configuration.THEME;
+            styleManager.Theme = Configuration.THEME;
 
             // Checks for a running simulator every 10 seconds.
             timer.Interval = 10000;

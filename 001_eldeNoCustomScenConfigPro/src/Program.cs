@@ -49,8 +49,7 @@ namespace _eldeNo_CustomScenConfigPro
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
                 Main main = new Main();
-                // Main is never null after new, so only IsDisposed can stop Application.Run here.
-                if ((main != null) && !main.IsDisposed)
+                if (!main.IsDisposed)
                 {
                     Application.Run(main);
                 }

@@ -146,14 +146,14 @@ namespace _eldeNo___Updater_v2
 
         void client_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
-            double bytesIn = double.Parse(e.BytesReceived.ToString());
-            double totalBytes = double.Parse(e.TotalBytesToReceive.ToString());
+            double bytesIn = e.BytesReceived;
+            double totalBytes = e.TotalBytesToReceive;
             double percentage = totalBytes > 0 ? bytesIn / totalBytes * 100 : 0;
 
             this.Invoke((MethodInvoker)delegate {
                 try
                 {
-                    progressBar.Value = int.Parse(Math.Truncate(percentage).ToString());
+                    progressBar.Value = (int)percentage;
                     progressLabel.Text = "Progress: " + Convert.ToInt32(percentage) + "% | Downloaded: " + Convert.ToInt64(bytesIn / 1024.0 / 1024.0) + "MB of " + Convert.ToInt32(totalBytes/1024.0/1024.0) + "MB" + " | Speed: " + Convert.ToInt64((bytesIn / 1024.0) / Math.Max(0.001, watch.Elapsed.TotalSeconds)) + " kb/s";
                 }catch { }
               });
@@ -189,8 +189,7 @@ namespace _eldeNo___Updater_v2
                     return;
                 }
                 ZipArchiveEntry file = archive.Entries[0];
-                Exception exception = null;
-                exception = unzipper.extract(file);
+                Exception exception = unzipper.extract(file);
                 if(exception != null)
                 {
                     exceptions.Add(exception);

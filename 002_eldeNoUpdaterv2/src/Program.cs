@@ -31,7 +31,7 @@ namespace _eldeNo___Updater_v2
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             Main main = new Main();
-            if (main != null && !main.IsDisposed)
+            if (!main.IsDisposed)
             {
                 Application.Run(main);
             }
