@@ -94,9 +94,11 @@ namespace Tests
     class Simulator : IDisposable
     {
         private readonly Process process;
+        private readonly string name;
 
         public Simulator(string name)
         {
+            this.name = name;
             string path = Path.Combine(Path.GetTempPath(), "eldeNo-" + Guid.NewGuid().ToString("N"), name);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.Copy("/bin/sleep", path);
@@ -108,6 +110,7 @@ namespace Tests
         {
             process.Kill();
             process.WaitForExit();
+            User.waitFor(() => Process.GetProcessesByName(name).Length == 0);
         }
     }
 
@@ -136,17 +139,15 @@ namespace Tests
             Package = package;
             // Mono's HttpListener takes its certificate from .mono/httplistener/<port>.cer and .pvk.
             Directory.CreateDirectory(Path.Combine(Trust, ".mono/httplistener"));
-            ProcessStartInfo info = new ProcessStartInfo("sh", "-c \"exec >/dev/null 2>&1; openssl req -x509 -newkey rsa:2048 -nodes -keyout key.pem -out cert.pem -days 1 -subj /CN=127.0.0.1 -addext subjectAltName=IP:127.0.0.1"
-                + " && openssl rsa -in key.pem -outform PVK -pvk-none -out .mono/httplistener/" + securePort + ".pvk"
-                + " && openssl x509 -in cert.pem -outform DER -out .mono/httplistener/" + securePort + ".cer && cert-sync --user cert.pem\"");
-            info.UseShellExecute = false;
-            info.WorkingDirectory = Trust;
-            info.EnvironmentVariables["XDG_CONFIG_HOME"] = Trust;
-            using (Process process = Process.Start(info))
+            // Mono's TLS server drops every connection when the key's private exponent or a CRT value
+            // is shorter than full length, as about one openssl key in ten is: such a key is made again.
+            do
             {
-                process.WaitForExit();
-                Assert.Equal(0, process.ExitCode);
+                shell("openssl req -x509 -newkey rsa:2048 -nodes -keyout key.pem -out cert.pem -days 1 -subj /CN=127.0.0.1 -addext subjectAltName=IP:127.0.0.1");
             }
+            while (!fullLength(shell("openssl rsa -in key.pem -noout -text")));
+            shell("openssl rsa -in key.pem -outform PVK -pvk-none -out .mono/httplistener/" + securePort + ".pvk"
+                + " && openssl x509 -in cert.pem -outform DER -out .mono/httplistener/" + securePort + ".cer && cert-sync --user cert.pem");
             listener.Prefixes.Add("http://*:" + port + "/");
             listener.Prefixes.Add("https://*:" + securePort + "/");
             string config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
@@ -154,6 +155,45 @@ namespace Tests
             listener.Start();
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
             listener.BeginGetContext(answer, null);
+        }
+
+        private string shell(string command)
+        {
+            ProcessStartInfo info = new ProcessStartInfo("sh", "-c \"" + command + " 2>/dev/null\"");
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            info.WorkingDirectory = Trust;
+            info.EnvironmentVariables["XDG_CONFIG_HOME"] = Trust;
+            using (Process process = Process.Start(info))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                Assert.Equal(0, process.ExitCode);
+                return output;
+            }
+        }
+
+        /// <summary>
+        /// Reads openssl's text of a 2048-bit key: "name:" lines, each followed by its hex bytes.
+        /// </summary>
+        private static bool fullLength(string key)
+        {
+            Dictionary<string, string> hex = new Dictionary<string, string>();
+            string name = "";
+            foreach (string line in key.Split('\n'))
+            {
+                if (line.StartsWith(" "))
+                {
+                    hex[name] += line.Replace(" ", "").Replace(":", "");
+                }
+                else
+                {
+                    name = line.Split(':')[0];
+                    hex[name] = "";
+                }
+            }
+            Func<string, int> bytes = value => (hex[value].StartsWith("00") ? hex[value].Length - 2 : hex[value].Length) / 2;
+            return bytes("privateExponent") == 256 && bytes("exponent1") == 128 && bytes("exponent2") == 128 && bytes("coefficient") == 128;
         }
 
         private static int freePort()
