@@ -19,7 +19,7 @@ namespace _eldeNo_CustomScenConfigPro
             // A second copy of this program leaves at once and shows nothing. The process names
             // are compared, not the paths.
             string thisprocessname = Process.GetCurrentProcess().ProcessName;
-            if (Process.GetProcesses().Count(p => p.ProcessName == thisprocessname) > 1)
+            if (Process.GetProcessesByName(thisprocessname).Length > 1)
             {
                 return;
             }
